@@ -110,6 +110,13 @@ namespace RalraRix
                 MessageBox.Show(error);
                 System.Environment.Exit(0);
             }
+            cmbUseHandler.IsChecked = config.UsePLC;
+
+            //db info read
+            if (config.UseDB && !ReadDBInfo())
+            {
+                DisplayText("Failed to read DB info : " + dbInfoFile);
+            }
 
             //model read
             ReadModelLists();
@@ -258,6 +265,10 @@ namespace RalraRix
                 {
                     DisplayText("Failed to read config! "+error);
                     return;
+                }
+                if (config.UseDB && !ReadDBInfo())
+                {
+                    DisplayText("Failed to read DB info : " + dbInfoFile);
                 }
             }
         }
@@ -539,13 +550,27 @@ namespace RalraRix
                     actUtlType.SetDevice(plcInterface.COMPLETE, 1);
                 }
             }
-            // The barcode is only read and logged. The result reported below does not depend on
-            // it.
             System.Threading.Thread.Sleep(200);
 
-            // The result is forced to pass before it is reported, whether or not the barcode was
-            // read.
-            bOk = true;
+            // With Use DB on, a board that fails the process check is NG and is not programmed.
+            if (config.UseDB && !CheckPreprocess(ref details))
+            {
+                bOk = false;
+            }
+            else
+            {
+                if (modelInfo.Type == "Secondary")
+                    bOk = StartSecondary(plcInterface, ref details);
+                else
+                    bOk = StartMain(plcInterface, ref details);
+
+                string dbError = "";
+                if (config.UseDB && !SaveToDB(bOk, ref dbError))
+                {
+                    DisplayText(dbError);
+                }
+            }
+            DisplayText(details);
 
             //보드 상태에 따른 PLC Signal 설정
             DisplayText("핸들러에 결과 전송", true);
@@ -630,7 +655,7 @@ namespace RalraRix
                 int pos1 = resultValue.IndexOf(modelInfo.BinaryFile); //filename 의 다음 라인에 결과가..
                 int pos2 = resultValue.IndexOf("\r\n", pos1 + 1);
                 int pos3 = resultValue.IndexOf("\r\n", pos2 + 1);
-                string sValue = resultValue.Substring(pos2 + 2, pos3 - pos2);
+                string sValue = resultValue.Substring(pos2 + 2, pos3 - pos2 - 2);
                 DisplayText(sValue);
 
                 // Success is matched case-insensitively. The initialisation error text is matched
@@ -929,7 +954,7 @@ namespace RalraRix
                 // The JSON is built by formatting text, so a barcode containing quotes changes its
                 // structure.
                 string json = string.Format("{{\"barcode_no\":\"{0}\", \"machine_code\":\"{1}\",\"process_result\":\"{2}\"}}",
-                    Barcode, "machinecode", "합/불");
+                    Barcode, "machinecode", result ? "합" : "불");
                 string strSql = "EXEC SP_SMD_IF_PCB_CHECK_SUNROOF '11', @json";
 
                 BkLogger.Logger.Instance.Debug(strSql + " : " + json);
