@@ -69,9 +69,11 @@ namespace RalraRix.Tests
         [Fact]
         public void QueryReturnsTheFirstNonEmptyLine()
         {
+            string asked = "";
             device.DataReceived += (s, e) =>
             {
-                if (device.ReadExisting().Contains("*IDN?"))
+                asked += device.ReadExisting();
+                if (asked.EndsWith("*IDN?\n"))
                 {
                     device.Write("\nPSU 1.0\nnext\n");
                 }
