@@ -55,7 +55,7 @@ public static class cyclone_control_api
     /// </summary>
     public static UInt32 addCycloneImage(UInt32 handle, uint slot, bool replace, string file)
     {
-        if (!File.Exists(file) || (images.ContainsKey(slot) && !replace))
+        if (!File.Exists(file))
         {
             return 0;
         }
