@@ -21,8 +21,10 @@ namespace RalraRix
             }
             catch(System.Exception ex)
             {
-                // After a failure the error is only logged; no window is shown.
-                Logger.Instance.Debug(ex.Message);
+                // After a failure the error is logged and the app shuts down, since no window is
+                // shown.
+                Logger.Instance.Error(ex.Message);
+                Shutdown();
             }
             
         }

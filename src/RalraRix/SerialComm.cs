@@ -139,9 +139,17 @@ namespace RalraRix
             int waitSendCount = numBytes;
             int numBytesRead = 0;
             int offset = 0;
+            Stopwatch stopwatch = Stopwatch.StartNew();
 
             while(index < numBytes)
             {
+                // The timeout given to Connect bounds the whole wait for numBytes.
+                if(stopwatch.ElapsedMilliseconds > Timeout)
+                {
+                    Logger.Instance.Info("timeout!");
+                    return -1;
+                }
+
                 try
                 {
                     numBytesRead = serialPort.BytesToRead;
@@ -176,9 +184,8 @@ namespace RalraRix
                     waitSendCount -= numBytesRead;
                 }
 
-                // Yields the thread between polls; with no data this loop spins without a
-                // deadline.
-                Thread.Sleep(0);
+                // Sleeps between polls so that waiting for data does not pin a core.
+                Thread.Sleep(1);
             }
 
             return index;

@@ -105,6 +105,17 @@ namespace RalraRix.Tests
         }
 
         [Fact]
+        public void ReceiveTimesOutWhenTooFewBytesArrive()
+        {
+            device.Write(new byte[] { 0x10, 0x00 }, 0, 2);
+
+            var receive = System.Threading.Tasks.Task.Run(() => comm.Receive(new byte[5], 5));
+
+            Assert.True(receive.Wait(5000));
+            Assert.Equal(-1, receive.Result);
+        }
+
+        [Fact]
         public void SendToRelayFramesTheText()
         {
             comm.SendToRelay("CH1ON");
