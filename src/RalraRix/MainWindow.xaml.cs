@@ -23,8 +23,8 @@ namespace RalraRix
     /// </summary>
     public partial class MainWindow : Window
     {
-        public delegate void MyEventHandler(PLCInterface plcInterface, int selectedModelId);
-        public event MyEventHandler StartOnEvent;
+        public delegate void PLCStartEventHandler(PLCInterface plcInterface, int selectedModelId);
+        public event PLCStartEventHandler StartOnEvent;
 
         private ActUtlType actUtlType = new ActUtlType();//PLC
         private PLCInterface[] plcInterface = new PLCInterface[2];//station 2 ..
@@ -67,7 +67,7 @@ namespace RalraRix
                 }));
         }
 
-        private void SetLableBackground(Label component, Color color, string text)
+        private void SetLabelBackground(Label component, Color color, string text)
         {
             this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal,
                 new Action(
@@ -163,7 +163,7 @@ namespace RalraRix
                 //plc connected..
                 DisplayText("PLC connected.", true);
                 //plc command event
-                StartOnEvent += new MyEventHandler(mxPLCRemote_StartOnEvent);
+                StartOnEvent += new PLCStartEventHandler(mxPLCRemote_StartOnEvent);
                 //read loop
                 StartRead(plcInterfaceList);
                 // Both stations start with OK, NG and COMPLETE at 0 and READY at 6. These are the
@@ -276,7 +276,7 @@ namespace RalraRix
         private void btnSelectFw_Click(object sender, RoutedEventArgs e)
         {
             string[] download_cmm_file = new string[] { "download_Glass.cmm", "download_Vision.cmm" };
-            string[] download_cmm_file_tempate = new string[] { "download_Glass_template.cmm", "download_Vision_template.cmm" };
+            string[] download_cmm_file_template = new string[] { "download_Glass_template.cmm", "download_Vision_template.cmm" };
 
             string selectFile = "";
             System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
@@ -333,11 +333,11 @@ namespace RalraRix
                 case 1:
                     // The generated script goes to fwfiles and its template comes from Config.
                     // Index 0 uses the Glass pair and index 1 the Vision pair.
-                    string template_swf_path = System.Environment.CurrentDirectory + @"\fwfiles\" +
+                    string cmm_file_path = System.Environment.CurrentDirectory + @"\fwfiles\" +
                             download_cmm_file[cmbModel.SelectedIndex];
-                    string temp_swf_path = System.Environment.CurrentDirectory + @"\Config\" +
-                         download_cmm_file_tempate[cmbModel.SelectedIndex];
-                    bOK = MakeDownloadcmm(temp_swf_path, template_swf_path, target);
+                    string template_file_path = System.Environment.CurrentDirectory + @"\Config\" +
+                         download_cmm_file_template[cmbModel.SelectedIndex];
+                    bOK = MakeDownloadcmm(template_file_path, cmm_file_path, target);
                     break;
                 case 2:
                     bOK = AddImageToCyclone(target);
@@ -737,7 +737,7 @@ namespace RalraRix
             bool ret = false;
             int x = 0;
 
-            int status = 11;
+            int progress = 11;
             // There is no timeout. The loop runs until execution status reports 0.
             while (bOK == false)
             {
@@ -761,7 +761,7 @@ namespace RalraRix
 
                 // Progress is advanced by 1 every 5 polls, starting from 11.
                 if (x % 5 == 0)
-                    ReportProgress(status++);
+                    ReportProgress(progress++);
 
                 Thread.Sleep(1); x++;
             }
@@ -1065,8 +1065,8 @@ namespace RalraRix
                 {
                     using (StreamReader sr = new StreamReader(ConfigFile))
                     {
-                        XmlSerializer sr1 = new XmlSerializer(typeof(Config));
-                        config1 = (Config)sr1.Deserialize(sr);
+                        XmlSerializer serializer = new XmlSerializer(typeof(Config));
+                        config1 = (Config)serializer.Deserialize(sr);
                     }
                 }
                 catch (Exception ex)
@@ -1238,12 +1238,12 @@ namespace RalraRix
                 // The OK, NG and COMPLETE words take the values 8, 9 and 7. DONE handling and
                 // startup reset them to 0.
                 actUtlType.SetDevice(plcInterface.OK, 8);
-                SetLableBackground(lblResult, Colors.MediumSeaGreen, "OK");
+                SetLabelBackground(lblResult, Colors.MediumSeaGreen, "OK");
             }
             else
             {
                 actUtlType.SetDevice(plcInterface.NG, 9);
-                SetLableBackground(lblResult, Colors.Salmon, "NG");
+                SetLabelBackground(lblResult, Colors.Salmon, "NG");
             }
             //write complete..
             actUtlType.SetDevice(plcInterface.COMPLETE, 7);
