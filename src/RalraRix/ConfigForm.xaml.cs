@@ -26,7 +26,7 @@ namespace RalraRix
             String error = "";
             // Any error text from ReadConfig is ignored here; the fields are filled from whatever
             // config it returns.
-            conf = ((MainWindow)Application.Current.MainWindow).ReadConfig(ref error);
+            conf = mainWindow.ReadConfig(ref error);
 
             txtPCName.Text = conf.PCName;
             txtPwsPort.Text = conf.PSPort;
@@ -67,7 +67,7 @@ namespace RalraRix
                 new XElement("UsePLC", mainWindow.config.UsePLC));
 
             xdoc.Add(xnode);
-            xdoc.Save(((MainWindow)Application.Current.MainWindow).ConfigFile);
+            xdoc.Save(mainWindow.ConfigFile);
         }
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
@@ -87,7 +87,7 @@ namespace RalraRix
 
         private void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = true; ;
+            e.CanExecute = true;
         }
 
         private void CommandBinding_Close(object sender, ExecutedRoutedEventArgs e)

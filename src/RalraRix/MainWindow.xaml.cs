@@ -604,7 +604,6 @@ namespace RalraRix
             DisplayText("\r\n_________________________________");
             DisplayText("F/W 다운로드를 시작합니다...");
 
-            ret = false;
             ret = DownloadMain(ref details);
             if (ret)
             {
@@ -709,7 +708,6 @@ namespace RalraRix
             ReportProgress(10);
             System.Threading.Thread.Sleep(1000);
 
-            bOK = false;
             bOK = DownloadSecondary(ref details);
 
             return bOK;
@@ -729,11 +727,10 @@ namespace RalraRix
             }
 
             // Programming runs image slot 1, the same slot that AddImageToCyclone fills.
-            cyclone_control_api.startImageExecution(device, Convert.ToByte(1));
+            cyclone_control_api.startImageExecution(device, 1);
 
             DisplayText("Programming Image 1 ... ");
 
-            bOK = false;
             bool ret = false;
             int x = 0;
 
@@ -803,7 +800,7 @@ namespace RalraRix
                 {
                     // The name is hard-coded here and not taken from the path, so it only matches
                     // t32mppc.
-                    Process[] procName1 = Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension("t32mppc"));
+                    Process[] procName1 = Process.GetProcessesByName("t32mppc");
                     if (procName1.Length > 0)
                     {
                         error = "started t32mppc";
@@ -1273,8 +1270,7 @@ namespace RalraRix
                     );
 
             doc.Add(root);
-            // The path is read from the application's main window instance.
-            doc.Save(((MainWindow)Application.Current.MainWindow).ConfigFile);
+            doc.Save(ConfigFile);
         }
         #endregion
 
